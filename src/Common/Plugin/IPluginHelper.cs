@@ -1,0 +1,9 @@
+namespace Common.Plugin
+{
+    public interface IPluginHelper
+    {
+        bool IsPluginMode { get; }
+
+        bool IsPhotoshopPlugin();
+    }
+}

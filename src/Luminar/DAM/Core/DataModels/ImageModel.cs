@@ -1,0 +1,6 @@
+namespace Luminar.DAM.Core.DataModels
+{
+    public class ImageModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Luminar.DAM.Core.Models.Nodes
+{
+    public class CatalogNodeModel
+    {
+    }
+}
