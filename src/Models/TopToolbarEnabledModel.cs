@@ -727,6 +727,7 @@ namespace Luminar4.TopToolBar.Models
         {
             _isEnabledShare = parameters?.SelectedModel != null;
             RaiseShareVisibilityChanged();
+            SharePopupCanExecuteAction?.Invoke();
         }
 
         private void RaisePanelsViewButtonVisibilityChanged()
@@ -814,6 +815,7 @@ namespace Luminar4.TopToolBar.Models
             RaiseImageQuickCompareCanExecute();
             RaiseZoomInCanExecute();
             RaiseZoomOutCanExecute();
+            SharePopupCanExecuteAction?.Invoke();
             RaiseRightPanelModeButtonsEnabledChanged();
 
             PresetsEnabledChanged?.Invoke();
