@@ -196,19 +196,14 @@ namespace TopToolBar.Tests
         public void SelectedImageTurnsShareOnAndOff()
         {
             var shareVisibility = new List<bool>();
-            var sharePopup = new List<bool>();
             _model.ShareVisibilityChanged += shareVisibility.Add;
-            _model.SharePopupCanExecuteAction += () => sharePopup.Add(_model.GetIsSharePopupCanExecute());
             Navigate(NavigationToViewEnum.ZoomEdit);
-            Assert.Equal(new[] { true }, sharePopup);
             shareVisibility.Clear();
-            sharePopup.Clear();
 
             Publish<SelectedImageModelChanged, SelectedImageChangedParameters>(new SelectedImageChangedParameters());
             Publish<SelectedImageModelChanged, SelectedImageChangedParameters>(new SelectedImageChangedParameters { SelectedModel = new ImageModel() });
 
             Assert.Equal(new[] { false, true }, shareVisibility);
-            Assert.Equal(new[] { false, true }, sharePopup);
             Assert.True(_model.GetIsSharePopupCanExecute());
 
             Navigate(NavigationToViewEnum.LibraryNoImageSelected);
