@@ -603,8 +603,7 @@ namespace Luminar4.TopToolBar.Models
 
         private void RaiseCropButtonVisibilityChanged()
         {
-            var value = _isCropButtonVisible;
-            CropButtonVisibilityChangedAction?.Invoke(value);
+            CropButtonVisibilityChangedAction?.Invoke(_isCropButtonVisible);
         }
 
         private void OnNavigationToModule(NavigationToViewEnum view)
@@ -733,8 +732,7 @@ namespace Luminar4.TopToolBar.Models
         private void RaisePanelsViewButtonVisibilityChanged()
         {
             // In plugin mode the button is always hidden, whatever the screen set.
-            var value = _isPanelsViewButtonVisible;
-            PanelsViewButtonVisibilityChangedAction?.Invoke(value && !_pluginHelper.IsPluginMode);
+            PanelsViewButtonVisibilityChangedAction?.Invoke(_isPanelsViewButtonVisible && !_pluginHelper.IsPluginMode);
         }
 
         private void RaiseCatalogNavigationEnabledChanged()
