@@ -288,8 +288,6 @@ namespace TopToolBar.Tests
             Assert.True(_model.GetIsCropCanExecute());
         }
 
-        // The rules that the jobs rest on.
-
         [Fact]
         public void TrashDisablesCropPresetsAndDevelop()
         {
